@@ -81,7 +81,7 @@ public class SoundManager : MonoBehaviour {
 		SoundOnOff ();
 		Invoke ("PlayMenu", 1);
 		// Every 30 s this starts a chain: slot 9, then slot 10 after 4 s, then slot 11 after 3
-		// more seconds. Play3 then reschedules itself every 6 s.
+		// more seconds, then slot 12 after 6 more.
 		InvokeRepeating ("PlaySounds", 3, 30f);
 	}
 	public void PlaySounds(){
@@ -94,7 +94,7 @@ public class SoundManager : MonoBehaviour {
 	}
 	public void Play3(){
 		s1 [11].Play ();
-		Invoke ("Play3", 6f);
+		Invoke ("Play4", 6f);
 	}
 	public void Play4(){
 		s1 [12].Play ();

@@ -90,7 +90,7 @@ public class GameTests {
 		Shows(host, "state: GAME");
 		Assert.Contains(Engine.objects, o => o.name == "Map1");
 		Assert.Equal(0, PlayerPrefs.GetInt("CurrentGun", -1));
-		Shows(Press(host, "wait 1.5"), "timer: 00:34", "target dino1: health 60");
+		Shows(Press(host, "wait 1.5"), "timer: 00:34", "target dino1: health 60", "gun 1: ammo 30");
 		Assert.Equal(new[]{false, true, false, false, false, false}, Engine.objects.First(o => o.name == "Map1").GetComponent<SetMap>().levels.Select(l => l.activeSelf));
 		Shows(Press(host, "wait 10"), "timer: 00:24");
 	}

@@ -192,7 +192,7 @@ public class Host {
 		} else if (cmd == "equip") {
 			return Click(weapon, weapons.EquipBtnObj, weapons.EquipGun);
 		} else if (w.Length == 3 && w[0] == "shoot" && (w[2] == "head" || w[2] == "body")) {
-			Target zone = w[2] == "head" ? Zone(w[1]) ?? Zone(w[1] + " head") : Zone(w[1] + " body");
+			Target zone = w[2] == "head" ? FindZone(w[1]) ?? FindZone(w[1] + " head") : FindZone(w[1] + " body");
 			if (zone == null) {
 				return game ? "refused: no " + w[1] + " in sight" : "refused: no mission is on";
 			}
@@ -208,7 +208,7 @@ public class Host {
 		}
 		return Help;
 	}
-	static Target Zone(string name){
+	static Target FindZone(string name){
 		return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy)?.GetComponent<Target>();
 	}
 	static string Click(bool screenUp, GameObject button, Action press){

@@ -234,7 +234,8 @@ public class Host {
 		if (state >= GameManager.MainStates.GAME && GunHanddle.instance && GunHanddle.instance.CurrentGun) {
 			foreach (Target t in Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Target>()).Where(t => t != null && !t.isInner)) {
 				Movement m = t.parentObj.GetComponent<Movement>();
-				s.Append("  target " + t.parentObj.name + ": health " + t.health + (m.isDead ? ", dead" : m.isMoving ? ", moving" : "") + "\n");
+				bool moving = m.isMoving || t.parentObj.transform.children.Any(c => c.GetComponent<Movement>()?.isMoving == true);
+				s.Append("  target " + t.parentObj.name + ": health " + t.health + (m.isDead ? ", dead" : moving ? ", moving" : "") + "\n");
 			}
 			s.Append("  gun " + (GunHanddle.instance.CurrentGun.index + 1) + ": ammo " + GunHanddle.instance.CurrentGun.ammo + "\n");
 		}

@@ -50,12 +50,13 @@ public class LevelManager : MonoBehaviour {
 		if(check){
 			check=false;
 			int extCoins=0;
+			int chapter=MissionsManager.Instance.indexChp+1;
 			if(currMainTask>= requiredMainTask){
 				MissionsManager.Instance.ticks[0].SetActive(true);
 				MissionsManager.Instance.cross[0].SetActive(false);
 				MissionsManager.Instance.LevelComplete();
 				GUIManager.Instance.LevelComplete();
-				extCoins+=100*(MissionsManager.Instance.indexChp+1);
+				extCoins+=100*chapter;
 				
 			}
 			else{
@@ -65,14 +66,14 @@ public class LevelManager : MonoBehaviour {
 			}
 			
 			if(currKills>= requiredKills){
-				extCoins+=50*(MissionsManager.Instance.indexChp+1);
+				extCoins+=50*chapter;
 				MissionsManager.Instance.ticks[1].SetActive(true);
 				MissionsManager.Instance.cross[1].SetActive(false);
 			}else{
 				MissionsManager.Instance.ticks[1].SetActive(false);
 				MissionsManager.Instance.cross[1].SetActive(true);
 			}
-			ScoreManager.Instance.totalCoins+=extCoins;
+			ScoreManager.Instance.addcoins(extCoins);
 			GUIManager.Instance.currencyGainedText.text="Currency Gained +"+extCoins;
 		}
 	}

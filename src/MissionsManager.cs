@@ -67,7 +67,7 @@ public class MissionsManager : MonoBehaviour {
 
 	public void LevelComplete(){
 		// Progress only advances when the newest unlocked mission of the newest unlocked chapter
-		// is completed. Replaying an earlier mission changes nothing here.
+		// is completed. Replaying mission 6 of an earlier chapter only moves on to the next chapter.
 		if (levelNum >= indexLockBtn && indexChp >= PlayerPrefs.GetInt ("chapter", 0)) {
 			indexLockBtn++;
 			// Passing mission 6 wraps to mission 1 of the next chapter, or stays at 6 in the last
@@ -112,7 +112,7 @@ public class MissionsManager : MonoBehaviour {
 				}else{
 					btnLockedObjs [i].SetActive (true);	
 				}
-				btnDoneObjs [i].SetActive (true);	
+				btnDoneObjs [i].SetActive (indexLockBtn > i);	
 			}
 			// Needs indexLockBtn to be at least 1 and no larger than the button count, or the
 			// index goes out of range.

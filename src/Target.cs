@@ -10,6 +10,7 @@ public class Target : MonoBehaviour {
 	public GameObject parentObj;
 	public float health;
     public bool isHostage, isInner,hostageHit,onBronto;
+	bool isCounted;
 	void Start(){
         hostageHit = false;
     }
@@ -38,7 +39,7 @@ public class Target : MonoBehaviour {
                         // Damage is doubled, so a gun with damage 10 removes 20 health.
                         tempt.health -= GunHanddle.instance.CurrentGun.damage * 2;
                     }
-                    if (health <= 0)
+                    if (tempt.health <= 0)
                     {
 
                         tempt.isBodyHit = true;
@@ -81,9 +82,10 @@ public class Target : MonoBehaviour {
 
                
 
-                // Counts the kill toward each matching objective. The object is destroyed after a
-                // 0.5 s delay.
-                if (health <= 0) {
+                // Counts the kill toward each matching objective, once. The object is destroyed after
+                // a 0.5 s delay.
+                if (health <= 0 && !isCounted) {
+				isCounted = true;
 				if(isMainTarget){
 					LevelManager.Instance.currMainTask++;
 				}

@@ -99,7 +99,7 @@ public class GameTests {
 	public void ShotsHitTheZonesAndCountTheKill(){
 		Host host = Press(Fresh("locks=3"), "mission 3", "start", "equip", "wait 3", "shoot dino1 body");
 		Shows(host, "target dino1: health 40, moving", "target dino2: health 60");
-		Press(host, "shoot dino2 head", "shoot dino2 head", "shoot dino2 head");
+		Press(host, "shoot dino2 head", "shoot dino2 head", "shoot dino2 head", "shoot dino2 head", "shoot dino2 body");
 		Shows(host, "target dino2: health 0, dead", "head shot popup", "kills: 1 / 4");
 		Assert.Equal(1, LevelManager.Instance.currMainTask);
 		Assert.Equal(1, LevelManager.Instance.currheadShots);
@@ -108,6 +108,8 @@ public class GameTests {
 		Press(host, "shoot dino4 head", "shoot dino4 body");
 		Shows(host, "target dino4: health 20, moving");
 		Shows(Press(host, "shoot hostage body"), "hostage popup");
+		Engine.objects.First(o => o.name == "dino3 body" && o.activeInHierarchy).GetComponent<Target>().health = 60;
+		Shows(Press(host, "shoot dino3 body", "shoot dino3 body", "shoot dino3 body"), "kills: 2 / 4");
 	}
 
 	[Fact]
@@ -115,7 +117,7 @@ public class GameTests {
 		Host host = Press(Fresh(), "mission 1", "start", "equip", "wait 3", "shoot dino1 head", "shoot dino1 head", "shoot dino1 head", "wait 1.5");
 		Shows(host, "state: GAME");
 		Shows(Press(host, "wait 1"), "state: LEVELCOMPLETE", "level complete panel", "result panel", "tick 1", "tick 2", "!cross 1", "currency gained: Currency Gained +150", "coins: 350");
-		Assert.Equal(2, PlayerPrefs.GetInt("locks"));
+		Assert.Equal((2, 350), (PlayerPrefs.GetInt("locks"), PlayerPrefs.GetInt("Totalcoins")));
 	}
 
 	[Fact]

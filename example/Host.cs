@@ -208,7 +208,7 @@ public class Host {
 		}
 		return Help;
 	}
-	static Target FindZone(string name){
+	public static Target FindZone(string name){
 		return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy)?.GetComponent<Target>();
 	}
 	static string Click(bool screenUp, GameObject button, Action press){

@@ -108,7 +108,7 @@ public class GameTests {
 		Press(host, "shoot dino4 head", "shoot dino4 body");
 		Shows(host, "target dino4: health 20, moving");
 		Shows(Press(host, "shoot hostage body"), "hostage popup");
-		Engine.objects.First(o => o.name == "dino3 body" && o.activeInHierarchy).GetComponent<Target>().health = 60;
+		Host.FindZone("dino3 body").health = 60;
 		Shows(Press(host, "shoot dino3 body", "shoot dino3 body", "shoot dino3 body"), "kills: 2 / 4");
 	}
 

@@ -17,13 +17,13 @@ public class Target : MonoBehaviour {
 	public void Hit(int num){
 		// Once hostageHit is set on this component, later hits are ignored.
 		if(!hostageHit){
-			Target tempt=transform.parent.gameObject.GetComponent<Target>();
+			Target parentTarget=transform.parent.gameObject.GetComponent<Target>();
             if (isInner)
 			{
            
                 if (isHostage)
 				{
-                    tempt.hostageHit = true;
+                    parentTarget.hostageHit = true;
                     LevelManager.Instance.ShowPopUp(3);
                 }
 				else
@@ -34,16 +34,16 @@ public class Target : MonoBehaviour {
                     } else {
                         transform.gameObject.GetComponent<Movement>().ActiveMove();
                     }
-                    if (tempt.health> 0)
+                    if (parentTarget.health> 0)
                     {
                         // Damage is doubled, so a gun with damage 10 removes 20 health.
-                        tempt.health -= GunHanddle.instance.CurrentGun.damage * 2;
+                        parentTarget.health -= GunHanddle.instance.CurrentGun.damage * 2;
                     }
-                    if (tempt.health <= 0)
+                    if (parentTarget.health <= 0)
                     {
 
-                        tempt.isBodyHit = true;
-                        tempt.Hit(0);
+                        parentTarget.isBodyHit = true;
+                        parentTarget.Hit(0);
                     }
                 }
             }

@@ -17,7 +17,7 @@ public class Target : MonoBehaviour {
 	public void Hit(int num){
 		// Once hostageHit is set on this component, later hits are ignored.
 		if(!hostageHit){
-			Target parentTarget=transform.parent.gameObject.GetComponent<Target>();
+			Target parentTarget=transform.parent.GetComponent<Target>();
             if (isInner)
 			{
            
@@ -30,9 +30,9 @@ public class Target : MonoBehaviour {
 				{
                     
                     if (onBronto) {
-                        transform.gameObject.transform.parent.parent.GetComponent<BrontoScript>().ActiveMove();
+                        transform.parent.parent.GetComponent<BrontoScript>().ActiveMove();
                     } else {
-                        transform.gameObject.GetComponent<Movement>().ActiveMove();
+                        GetComponent<Movement>().ActiveMove();
                     }
                     if (parentTarget.health> 0)
                     {
@@ -51,9 +51,9 @@ public class Target : MonoBehaviour {
 			{
                 if (onBronto)
                 {
-                    transform.gameObject.transform.parent.GetComponent<BrontoScript>().ActiveMove();
+                    transform.parent.GetComponent<BrontoScript>().ActiveMove();
                 } else {
-                    transform.gameObject.GetComponent<Movement>().ActiveMove();
+                    GetComponent<Movement>().ActiveMove();
                 }
             
                
@@ -70,11 +70,11 @@ public class Target : MonoBehaviour {
                         isBodyHit = true;
                         LevelManager.Instance.ShowPopUp(2 );
                         if (onBronto) {
-                            transform.gameObject.transform.parent.GetComponent<BrontoScript>().DeathCall();
+                            transform.parent.GetComponent<BrontoScript>().DeathCall();
                         }
                         else
                         {
-                            transform.gameObject.GetComponent<Movement>().DeathCall();
+                            GetComponent<Movement>().DeathCall();
                         }
                     }
                 }

@@ -84,7 +84,7 @@ public class WeaponManager : MonoBehaviour {
 			totalAmmoGuns [indexWeapon] += clipSizeGuns [indexWeapon];
 			SaveAmmoGuns (indexWeapon);
 
-			ScoreManager.Instance.addcoins (-(clipPriceGuns [indexWeapon]));
+			ScoreManager.Instance.addcoins (-clipPriceGuns [indexWeapon]);
 
 			if (GameManager.Instance.mainstate == GameManager.MainStates.GAME) {
 				GunHanddle.instance.CurrentGun.AmmoSet();
@@ -135,11 +135,11 @@ public class WeaponManager : MonoBehaviour {
 
 		// The first bar is clip size over 10. The others are rank over fixed divisors, e.g. index
 		// 2 gives 3/6 = 0.5 on bar 1.
-		weaponsAttributes [0].fillAmount	=	(float)clipSizeGuns[indexWeapon]/(float)10;
-		weaponsAttributes [1].fillAmount	=	(float)(indexWeapon +1)/(float)6;
-		weaponsAttributes [2].fillAmount	=	(float)(indexWeapon +1)/(float)7;
-		weaponsAttributes [3].fillAmount	=	(float)(indexWeapon +1)/(float)9;
-		weaponsAttributes [4].fillAmount	=	(float)(indexWeapon +1)/(float)8;
+		weaponsAttributes [0].fillAmount	=	clipSizeGuns[indexWeapon]/10f;
+		weaponsAttributes [1].fillAmount	=	(indexWeapon +1)/6f;
+		weaponsAttributes [2].fillAmount	=	(indexWeapon +1)/7f;
+		weaponsAttributes [3].fillAmount	=	(indexWeapon +1)/9f;
+		weaponsAttributes [4].fillAmount	=	(indexWeapon +1)/8f;
 
 		clipsWeaponScreenText.text=clipSizeGuns[indexWeapon]+"";
 		// Integer division: 25 rounds with a clip size of 10 shows 2 magazines.
